@@ -39,7 +39,7 @@ public class IncompleteDoor : MonoBehaviour
             if (hasHandle && hasKey){
                 end.Escaped();
                 toAnimate.SetBool("open",true);
-                the_voice.Opening(name);
+                the_voice.Opening(door_name);
             }
         }
     }

@@ -174,6 +174,7 @@ public class Labyrinthe : MonoBehaviour
     }
 
     void Won() {
+        fini = true;
         toAnimate.SetBool("open", true);
         the_voice.FinishedLabyrinth();
         Quit();
