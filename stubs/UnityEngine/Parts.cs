@@ -16,7 +16,7 @@ namespace UnityEngine
         static HashSet<string> before = new(), now = new();
 
         internal static void NextFrame() { before = now; now = new HashSet<string>(held); }
-        internal static void Reset() { axes.Clear(); held.Clear(); before.Clear(); now.Clear(); }
+        internal static void Reset() { axes.Clear(); held.Clear(); before.Clear(); now.Clear(); pointer = Vector3.zero; }
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
         public static bool GetKeyDown(string key) => now.Contains(key) && !before.Contains(key);
