@@ -215,7 +215,7 @@ public class PuzzleTests : Game
         Assert.True(eye.enabled);
 
         Click();
-        Assert.False(maze.localCamera.enabled);
+        Assert.NotEqual("Le labyrinthe est résolu !", Said());
     }
 
     [Fact]
