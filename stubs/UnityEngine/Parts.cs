@@ -38,13 +38,8 @@ namespace UnityEngine
         public static CursorLockMode lockState;
         public static bool visible = true;
         public static Texture2D texture;
-        public static Vector2 hotspot;
 
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
-        {
-            Cursor.texture = texture;
-            Cursor.hotspot = hotspot;
-        }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Cursor.texture = texture;
     }
 
     public class Texture2D : Object
