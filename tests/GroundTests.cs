@@ -117,7 +117,7 @@ public class GroundTests : Game
     public void Each_line_waits_its_turn_after_a_silence_and_its_subtitle_types_then_hides()
     {
         var sounds = Sounds();
-        Scenes.Room(Vector3.zero);
+        Scenes.Room(new Vector3(0, 1, 0));
         AudioSource Line(string name) => sounds.sounds.First(s => s.name == name).source;
         Run(1 / 60f);
         Assert.True(Line("Silence").isPlaying);
