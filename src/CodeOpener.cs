@@ -74,10 +74,10 @@ public class CodeOpener : MonoBehaviour
                 Unlock();
             }
             
+            double lastSecond = Math.Floor(activeTime);
             activeTime += Time.deltaTime;
-            // This is true for every frame inside a whole second that is a multiple of 10,
-            // including 0–1 s. TimeOnCode is therefore called on many frames per mark.
-            if (Math.Floor(activeTime)%10 == 0)
+            // Only the frame that reaches a whole multiple of 10 seconds speaks, so 0 never does.
+            if (Math.Floor(activeTime)%10 == 0 && Math.Floor(activeTime) > lastSecond)
             {
                 the_voice.TimeOnCode(box_name, Math.Floor(activeTime));
             }

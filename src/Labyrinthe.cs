@@ -110,10 +110,10 @@ public class Labyrinthe : MonoBehaviour
                 Won();
             }
 
+            double lastSecond = Math.Floor(activeTime);
             activeTime += Time.deltaTime;
-            // This uses the same whole-second multiple-of-10 test as CodeOpener, so it also fires
-            // on many frames per mark.
-            if (Math.Floor(activeTime)%10 == 0)
+            // As in CodeOpener, only the frame that reaches a whole multiple of 10 seconds speaks.
+            if (Math.Floor(activeTime)%10 == 0 && Math.Floor(activeTime) > lastSecond)
             {
                 the_voice.TimeOnLabyrinth(Math.Floor(activeTime));
             }

@@ -152,11 +152,11 @@ public class PushGameScript : MonoBehaviour
             lastPos = currentPos;
 
             //Time
+            double lastSecond = System.Math.Floor(activeTime);
             activeTime += Time.deltaTime;
-            // This is true on every frame while the whole seconds are a multiple of 10, including
-            // 0, so TimeOnPush gets the same value many times. activeTime is kept across Quit and
-            // Init.
-            if (System.Math.Floor(activeTime) % 10 == 0) //10 seconds
+            // Only the frame that reaches a whole multiple of 10 seconds speaks, so 0 never does.
+            // activeTime is kept across Quit and Init.
+            if (System.Math.Floor(activeTime) % 10 == 0 && System.Math.Floor(activeTime) > lastSecond) //10 seconds
             {
                 the_voice.TimeOnPush(System.Math.Floor(activeTime));
             }

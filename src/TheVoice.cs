@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Le narrateur : chaque événement du jeu met en file la réplique du même nom (AudioManager la
@@ -11,9 +10,6 @@ public class TheVoice : MonoBehaviour
     public TextDisplayer subtitles;
 
     private AudioManager audioManager;
-
-    // Time marks already hinted, by line, puzzle and second.
-    private HashSet<string> hints = new HashSet<string>();
 
     void Awake()
     {
@@ -27,15 +23,6 @@ public class TheVoice : MonoBehaviour
         subtitles.toDisplay(subtitle);
     }
 
-    // The puzzles call this on every frame of a ten-second mark: each mark after 0 speaks once.
-    void Hint(string line, string puzzle, double time, string subtitle)
-    {
-        if (time > 0 && hints.Add(line + puzzle + time))
-        {
-            Say(line, subtitle);
-        }
-    }
-
     public void InitInventory() { Say("InitInventory", "Où suis-je ? Il faut sortir d'ici."); }
     public void GrabbedObject(string name) { Say("GrabbedObject", "J'ai pris : " + name + "."); }
     public void UsedObject(string name) { Say("UsedObject", "J'ai utilisé : " + name + "."); }
@@ -47,15 +34,15 @@ public class TheVoice : MonoBehaviour
     public void OpenLocker() { Say("OpenLocker", "Le casier s'est ouvert."); }
 
     public void ActivatingCode(string box) { Say("ActivatingCode", "Un cadenas à code sur " + box + "."); }
-    public void TimeOnCode(string box, double time) { Hint("TimeOnCode", box, time, "Le code de " + box + " est caché quelque part dans la pièce."); }
+    public void TimeOnCode(string box, double time) { Say("TimeOnCode", "Le code de " + box + " est caché quelque part dans la pièce."); }
     public void FinishedCode(string box) { Say("FinishedCode", "Le code était bon : " + box + " s'ouvre."); }
 
     public void ActivatingPush() { Say("ActivatingPush", "Des blocs coulissants... il faut libérer le passage."); }
-    public void TimeOnPush(double time) { Hint("TimeOnPush", "", time, "Il faut pousser les autres blocs pour faire glisser la pièce jusqu'au bord."); }
+    public void TimeOnPush(double time) { Say("TimeOnPush", "Il faut pousser les autres blocs pour faire glisser la pièce jusqu'au bord."); }
     public void FinishedPush() { Say("FinishedPush", "Le passage est libre !"); }
 
     public void ActivatingLabyrinth() { Say("ActivatingLabyrinth", "Les flèches font glisser le palet."); }
-    public void TimeOnLabyrinth(double time) { Hint("TimeOnLabyrinth", "", time, "Il faut passer sur toutes les cases vertes."); }
+    public void TimeOnLabyrinth(double time) { Say("TimeOnLabyrinth", "Il faut passer sur toutes les cases vertes."); }
     public void ActivatingTrigger(int count) { Say("ActivatingTrigger", "Case verte " + count + " allumée."); }
     public void FinishedLabyrinth() { Say("FinishedLabyrinth", "Le labyrinthe est résolu !"); }
 

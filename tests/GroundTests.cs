@@ -132,17 +132,6 @@ public class GroundTests : Game
         Run(0.5f);
         Assert.True(Line("UsedBook").isPlaying);
         Assert.Null(Find<TextDisplayer>());
-
-        var voice = Find<TheVoice>();
-        voice.TimeOnCode("la boîte", 0);
-        Run(0.1f);
-        Assert.Null(Find<TextDisplayer>());
-        voice.TimeOnCode("la boîte", 10);
-        Assert.StartsWith("Le code de la boîte", Said());
-        Run(3);
-        voice.TimeOnCode("la boîte", 10);
-        Run(0.1f);
-        Assert.Null(Find<TextDisplayer>());
     }
 
     [Fact]

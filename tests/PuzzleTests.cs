@@ -55,7 +55,7 @@ public class PuzzleTests : Game
     }
 
     [Fact]
-    public void A_wrong_code_stays_shut_and_a_movement_axis_leaves_the_code_view()
+    public void A_wrong_code_stays_shut_the_hint_waits_its_tenth_second_and_a_movement_axis_leaves_the_code_view()
     {
         var eye = Room(new Vector3(0, 1, 0));
         var code = CodeLock(eye);
@@ -63,6 +63,12 @@ public class PuzzleTests : Game
         for (int i = 0; i < 11; i++) ClickAt(code.localCamera, code.letters[0].transform.position);
         Assert.Equal("1", code.letters[0].text);
         Assert.False(code.toAnimate.GetBool("open"));
+
+        // The hint waits for the tenth second and speaks once: after its Silence and line, quiet.
+        Run(10);
+        Assert.StartsWith("Le code de la boîte", Said());
+        Run(2);
+        Assert.DoesNotContain(Find<AudioManager>().sounds, s => s.source.isPlaying);
 
         Input.axes["Horizontal"] = 1;
         Run(0.1f);
