@@ -32,7 +32,6 @@ public class PaletController : MonoBehaviour
             // Radius follows the x scale so the check sphere stays sized with the puck; trigger
             // colliders are ignored.
             hasCollided = Physics.CheckSphere(colChecker.position, checkDistance * transform.lossyScale.x, mask, QueryTriggerInteraction.Ignore);
-            Collider[] test = Physics.OverlapSphere(colChecker.position, checkDistance * transform.lossyScale.x, mask, QueryTriggerInteraction.Ignore);
             if (hasCollided)
             {
                 isMoving = false;

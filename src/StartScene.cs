@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using R = UnityEngine.Random;
-using M = UnityEngine.Mathf;
 
 /// <summary>
 /// Intro timeline: fade in over intro_fading, then random blinks until total_duration - 2 *
