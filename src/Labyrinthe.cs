@@ -85,18 +85,18 @@ public class Labyrinthe : MonoBehaviour
                             GameObject thisCube = hit.collider.gameObject;
                             // Half extents use this object's lossyScale.x, not the tile's own
                             // scale, so uniform scale is assumed.
-                            Vector3 halfExtends = (thisCube.GetComponent<BoxCollider>().size * gameObject.transform.lossyScale.x)/2;
+                            Vector3 halfExtents = (thisCube.GetComponent<BoxCollider>().size * gameObject.transform.lossyScale.x)/2;
                             Quaternion orientation = thisCube.transform.rotation;
-                            Collider[] hitColliders = Physics.OverlapBox(thisCube.transform.position, halfExtends, orientation);
-                            bool roate = true;
+                            Collider[] hitColliders = Physics.OverlapBox(thisCube.transform.position, halfExtents, orientation);
+                            bool rotate = true;
                             foreach (var hitCollider in hitColliders)
                             {
                                 // A tile overlapping anything tagged Player is not rotated.
                                 if(hitCollider.tag == "Player"){
-                                    roate = false;
+                                    rotate = false;
                                 }
                             }
-                            if (roate){
+                            if (rotate){
                                 // Each click turns the tile a quarter turn about its vertical
                                 // axis.
                                 thisCube.transform.Rotate(0f,90f,0f);

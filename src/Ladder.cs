@@ -8,7 +8,7 @@ public class Ladder : MonoBehaviour
     /// Unlike the other openers, distance here is private and cannot be set in the editor.
     /// </summary>
     float distance = 1.5f;
-    Inventory i;
+    Inventory inventory;
     public Animator TrapdoorOpener;
     public Transform Top;
     public Transform Bottom;
@@ -19,7 +19,7 @@ public class Ladder : MonoBehaviour
     void Start() {
         the_voice = FindObjectOfType<TheVoice>();
         
-        i = player.GetComponent<Inventory>();
+        inventory = player.GetComponent<Inventory>();
         foreach (GameObject g in barreauxCaches)
         {
             g.SetActive(false);
@@ -35,13 +35,13 @@ public class Ladder : MonoBehaviour
             {
                 the_voice.IncompleteLadder();
                 // The hammer and nails are required but never consumed.
-                if (i.has("marteau") && i.has("clous"))
+                if (inventory.has("marteau") && inventory.has("clous"))
                 {
                     // All three pop calls always run. Each one narrates UsedObject, and an absent
                     // rung yields null.
-                    GameObject[] GO = {i.pop("barreau1"),i.pop("barreau2"),i.pop("barreau3")};
+                    GameObject[] barreaux = {inventory.pop("barreau1"),inventory.pop("barreau2"),inventory.pop("barreau3")};
                     bool foundAtLeastOne = false;
-                    foreach (var item in GO)
+                    foreach (var item in barreaux)
                     {
                         if(item != null){
                             // Rungs appear in barreauxCaches order, whichever barreau was found.
@@ -63,7 +63,7 @@ public class Ladder : MonoBehaviour
                 }
                 else{
                     // has has already narrated the missing item, so this adds a second message.
-                    if(!i.has("marteau")){
+                    if(!inventory.has("marteau")){
                         the_voice.MissingObject("marteau");
                     }
                     else{

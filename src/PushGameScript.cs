@@ -105,11 +105,11 @@ public class PushGameScript : MonoBehaviour
 
             currentPos = Input.mousePosition;
 
-            RaycastHit svp;
+            RaycastHit hit;
 
-            if (Input.GetMouseButtonDown(0) && Physics.Raycast(gameCamera.ScreenPointToRay(Input.mousePosition), out svp, castDistance))
+            if (Input.GetMouseButtonDown(0) && Physics.Raycast(gameCamera.ScreenPointToRay(Input.mousePosition), out hit, castDistance))
             {
-                ClickedPiece = svp.collider.gameObject.GetComponent<Piece>();
+                ClickedPiece = hit.collider.gameObject.GetComponent<Piece>();
             }
 
             // On release every piece snaps to the nearest whole slot, so fractional drag positions
@@ -120,10 +120,10 @@ public class PushGameScript : MonoBehaviour
 
                 foreach (GameObject g in listOfPieces)
                 {
-                    Piece tmp = g.GetComponent<Piece>();
+                    Piece piece = g.GetComponent<Piece>();
 
-                    tmp.positionX = Mathf.RoundToInt(tmp.positionX);
-                    tmp.positionY = Mathf.RoundToInt(tmp.positionY);
+                    piece.positionX = Mathf.RoundToInt(piece.positionX);
+                    piece.positionY = Mathf.RoundToInt(piece.positionY);
                 }
             }
 
